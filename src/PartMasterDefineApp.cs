@@ -99,7 +99,6 @@ namespace Com.Garravik.MES.App
             decimal defaultBoxQty;
             decimal defaultReelQty;
             decimal defaultSetQty;
-            string sReel = string.Empty;
             List<string> lstSql = new List<string>(dt.Rows.Count);
             List<Hashtable> lstHt = new List<Hashtable>(dt.Rows.Count);
 
