@@ -80,7 +80,7 @@ namespace Com.Garravik.MES.App
             string sql = "select enum_value from sys_enum where enum_type=@enum_type";
             Hashtable ht = new Hashtable(1);
             ht.Add("@enum_type", enumType);
-            return _remotingProxy.GetDataTable(sql, ht); ;
+            return _remotingProxy.GetDataTable(sql, ht);
         }
 
         // 取得生产线列表
