@@ -50,7 +50,7 @@ namespace Com.Garravik.MES.App
             if (dt == null)
                 return false;
 
-            return (Convert.ToInt16(dt.Rows[0][0].ToString()) > 0) ? true : false;
+            return Convert.ToInt16(dt.Rows[0][0].ToString()) > 0;
         }
        
         //查询车间编码
